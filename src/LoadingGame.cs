@@ -1,0 +1,10 @@
+using System.Collections;
+using UnityEngine.SceneManagement;
+
+public class LoadingGame : UIBaseWindow
+{
+	public IEnumerator LoadScene(string sceneName)
+	{
+		yield return SceneManager.LoadSceneAsync(sceneName);
+	}
+}
