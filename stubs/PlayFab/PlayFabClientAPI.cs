@@ -18,7 +18,7 @@ public class PlayFabError
     public string GenerateErrorReport() => Error + ": " + ErrorMessage;
 }
 
-/// <summary>Callbacks run at once. All but the login fail (NotAuthenticated) with nobody logged in.</summary>
+/// <summary>Each call is answered at once and its callback runs on the next frame. All but the login fail (NotAuthenticated) with nobody logged in.</summary>
 public static class PlayFabClientAPI
 {
     public static void ForgetAllCredentials() => S.LoggedIn = null;
@@ -67,13 +67,12 @@ public static class PlayFabClientAPI
 
     class Error(C code, string text) : Exception(text) { public C Code = code; }
 
-    // Callbacks run outside the try.
     static void Run<T>(Func<T> answer, Action<T> ok, Fail fail, bool needLogin = true)
     {
         T result;
         try { result = needLogin && S.LoggedIn == null ? throw new Error(C.NotAuthenticated, "Not logged in") : answer(); }
-        catch (Error e) { fail?.Invoke(new PlayFabError { Error = e.Code, ErrorMessage = e.Message }); return; }
-        ok?.Invoke(result);
+        catch (Error e) { PlayFabHttp.Reply(() => fail?.Invoke(new PlayFabError { Error = e.Code, ErrorMessage = e.Message })); return; }
+        PlayFabHttp.Reply(() => ok?.Invoke(result));
     }
 
     static void Do<T>(Action act, Action<T> ok, Fail fail) where T : new() => Run(() => { act(); return new T(); }, ok, fail);
@@ -92,4 +91,22 @@ public static class PlayFabClientAPI
         PlayerId = p.PlayFabId, DisplayName = p.DisplayName, AvatarUrl = p.AvatarUrl, Created = p.Created,
         Locations = string.IsNullOrEmpty(p.CountryCode) ? [] : [new LocationModel { CountryCode = p.CountryCode }]
     };
+}
+
+/// <summary>Delivers the answers on the next frame, as the service's replies arrive.</summary>
+public class PlayFabHttp : UnityEngine.MonoBehaviour
+{
+    internal static readonly Queue<Action> Replies = new();
+    static PlayFabHttp runner;
+
+    internal static void Reply(Action callback)
+    {
+        if (!runner) runner = new UnityEngine.GameObject("PlayFabHttp").AddComponent<PlayFabHttp>();
+        Replies.Enqueue(callback);
+    }
+
+    void Update()
+    {
+        for (int n = Replies.Count; n > 0; n--) Replies.Dequeue()();
+    }
 }

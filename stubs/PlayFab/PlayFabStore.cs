@@ -37,6 +37,7 @@ public static class PlayFabStore
     {
         Players.Clear(); TitleData.Clear(); Events.Clear();
         NewPlayerCountry = ContentFolder = null; LoggedIn = null;
+        PlayFabHttp.Replies.Clear();
     }
 
     public static Player AddPlayer(string playFabId, string customId, string displayName = null, string countryCode = null)
