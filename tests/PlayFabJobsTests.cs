@@ -58,6 +58,7 @@ public class PlayFabJobsTests : MenuTest
 		alice.Statistics["GlobalHeadShotLeaderboard_MaxNum"] = 7;
 		alice.Statistics["GlobalKillLeaderboard_MaxNum"] = 3;
 		alice.PublisherData["HeadSpriteIndex"] = "3";
+		alice.AvatarUrl = new System.Uri(System.IO.Path.Combine(System.AppContext.BaseDirectory, "promo.png")).AbsoluteUri;
 		PlayFabStore.AddPlayer("N", "other-n", "").Statistics["GlobalHeadShotLeaderboard_MaxNum"] = 4;
 		for (int i = 0; i < 120; i++) PlayFabStore.AddPlayer("X" + i, "x" + i, "Low" + i).Statistics["GlobalHeadShotLeaderboard_MaxNum"] = 1;
 		Start();
@@ -71,6 +72,7 @@ public class PlayFabJobsTests : MenuTest
 		Assert.Equal(new[] { "Alice", PlayFab.GetSelfDisPlayName(), "N" }, board.Take(3).Select(p => p.displayName));
 		Assert.Equal(new[] { "US", "UnKnown" }, new[] { board[0].countryCode, board[2].countryCode });
 		Assert.Equal(3, board[0].displayHeadIndex);
+		Assert.NotNull(board[0].playerHeadSprite);
 		Assert.Equal(2, PlayFab.GetSelfHeadShotRankInfo()._rank);
 		Assert.Equal(3, PlayFab.GetSelfCountryLeaderBoardInfoList().Single(p => p.playFabId == "A")._maxRankItemCount);
 
