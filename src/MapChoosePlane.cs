@@ -169,9 +169,10 @@ public class MapChoosePlane : UIBaseWindow, EventListener
 		
     void OnEnable()
     {
-		// Reshows the bottom bar a moment after enabling, once the enable pass has run.
+		// Reshows the bottom bar a moment after enabling, once the enable pass has run, unless the
+		// chooser opened below (on next or retry) hid it.
 		StartCoroutine(DelayTimeCallback(0.01f, () => {
-			_bottomPlane.gameObject.SetActive(true);
+			_bottomPlane.gameObject.SetActive(!_mapLevelScr.gameObject.activeSelf);
 		}));
 
         Invoke("PlayMusic", 0.5f);

@@ -47,6 +47,7 @@ public class RulesTests : MenuTest
 		Assert.True(LevelToggles()[3].isOn);
 		Assert.Equal(4, LoadingOnces.Instance.currentLevel);
 		Assert.False(LoadingOnces.Instance.isToNextLevel);
+		Assert.False(Find("BottomPlane").activeSelf);
 
 		MenuHost.Root.SetActive(false);
 		Start();
