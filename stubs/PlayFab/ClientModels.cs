@@ -5,7 +5,7 @@ namespace PlayFab.ClientModels;
 
 public enum UserDataPermission { Private, Public }
 public class LoginWithCustomIDRequest { public string CustomId; public bool CreateAccount; }
-public class LoginResult { public string PlayFabId, SessionTicket; public bool NewlyCreated; }
+public class LoginResult { public string PlayFabId, SessionTicket; }
 public class GetTitleDataRequest { public List<string> Keys; }
 public class GetTitleDataResult { public Dictionary<string, string> Data; }
 public class PlayerProfileViewConstraints { public bool ShowDisplayName, ShowLocations, ShowAvatarUrl; }

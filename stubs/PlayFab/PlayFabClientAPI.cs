@@ -10,7 +10,7 @@ using S = PlayFab.PlayFabStore;
 
 namespace PlayFab;
 
-public enum PlayFabErrorCode { Unknown, NotAuthenticated, AccountNotFound }
+public enum PlayFabErrorCode { NotAuthenticated, AccountNotFound }
 
 public class PlayFabError
 {
@@ -27,9 +27,8 @@ public static class PlayFabClientAPI
     {
         S.Player p = S.Players.Find(x => x.CustomId == r.CustomId);
         if (p == null && !r.CreateAccount) throw new Error(C.AccountNotFound, "No account for " + r.CustomId);
-        bool made = p == null;
         S.LoggedIn = p ??= S.AddPlayer(NewId(), r.CustomId, null, S.NewPlayerCountry);
-        return new LoginResult { PlayFabId = p.PlayFabId, SessionTicket = NewId(), NewlyCreated = made };
+        return new LoginResult { PlayFabId = p.PlayFabId, SessionTicket = NewId() };
     }, ok, fail, false);
 
     public static void GetTitleData(GetTitleDataRequest r, Action<GetTitleDataResult> ok, Fail fail, object customData = null) =>
