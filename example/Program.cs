@@ -50,15 +50,17 @@ public static class MenuHost
 		Frames(5);
 	}
 
-	static IEnumerable<Transform> Tree(Transform t, string indent = "")
+	static IEnumerable<Transform> Tree(Transform t)
 	{
-		Indents[t] = indent;
 		yield return t;
 		for (int i = 0; i < t.childCount; i++)
-			foreach (var c in Tree(t.GetChild(i), indent + "  ")) yield return c;
+			foreach (var c in Tree(t.GetChild(i))) yield return c;
 	}
 
-	static readonly Dictionary<Transform, string> Indents = new Dictionary<Transform, string>();
+	static string Indent(Transform t)
+	{
+		return t == Root.transform ? "" : "  " + Indent(t.parent);
+	}
 
 	/// <summary>Clicks the active button or toggle of that name; NAME#N is the N-th of several.</summary>
 	public static void Click(string name)
@@ -79,7 +81,7 @@ public static class MenuHost
 			string text = t.GetComponent<Text>()?.text;
 			var image = t.GetComponent<Image>();
 			var toggle = t.GetComponent<Toggle>();
-			Console.WriteLine(Indents[t] + t.name
+			Console.WriteLine(Indent(t) + t.name
 				+ (text != null ? " \"" + text + "\"" : "")
 				+ (image != null && !image.enabled ? " [image off]" : image?.sprite != null ? " [" + image.sprite.name + "]" : "")
 				+ (image != null && image.fillAmount < 1 ? " fill " + image.fillAmount : "")
