@@ -17,7 +17,8 @@ public static class MenuHost
 
 	public static void Main()
 	{
-		PlayFabStore.Load(Path.Combine(AppContext.BaseDirectory, "sample-data.json"));
+		string dataPath = Environment.GetEnvironmentVariable("PLAYFAB_STUB_DATA");
+		PlayFabStore.Load(string.IsNullOrEmpty(dataPath) ? Path.Combine(AppContext.BaseDirectory, "sample-data.json") : dataPath);
 		BuildScene();
 		Frames(10);
 		string line;

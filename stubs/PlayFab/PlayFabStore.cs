@@ -6,7 +6,7 @@ using PlayFab.Json;
 
 namespace PlayFab;
 
-/// <summary>Starts empty, or loaded from the file named by PLAYFAB_STUB_DATA.</summary>
+/// <summary>Starts empty; Load fills it from a JSON file.</summary>
 public static class PlayFabStore
 {
     public class Player
@@ -26,12 +26,6 @@ public static class PlayFabStore
     public static readonly List<TitleEvent> Events = new();
     public static string NewPlayerCountry, ContentFolder;
     public static Player LoggedIn;
-
-    static PlayFabStore()
-    {
-        string path = Environment.GetEnvironmentVariable("PLAYFAB_STUB_DATA");
-        if (File.Exists(path)) Load(path);
-    }
 
     public static void Reset()
     {
