@@ -4,108 +4,232 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PlayFab.ClientModels;
-using Fail = System.Action<PlayFab.PlayFabError>;
-using C = PlayFab.PlayFabErrorCode;
-using S = PlayFab.PlayFabStore;
 
-namespace PlayFab;
-
-public enum PlayFabErrorCode { NotAuthenticated, AccountNotFound }
-
-public class PlayFabError
+namespace PlayFab
 {
-    public PlayFabErrorCode Error; public string ErrorMessage;
-    public string GenerateErrorReport() => Error + ": " + ErrorMessage;
-}
+	public enum PlayFabErrorCode { NotAuthenticated, AccountNotFound }
 
-/// <summary>Each call is answered at once and its callback runs on the next frame. All but the login fail (NotAuthenticated) with nobody logged in.</summary>
-public static class PlayFabClientAPI
-{
-    public static void ForgetAllCredentials() => S.LoggedIn = null;
+	public class PlayFabError
+	{
+		public PlayFabErrorCode Error;
+		public string ErrorMessage;
+		public string GenerateErrorReport() { return Error + ": " + ErrorMessage; }
+	}
 
-    public static void LoginWithCustomID(LoginWithCustomIDRequest r, Action<LoginResult> ok, Fail fail, object customData = null) => Run(() =>
-    {
-        S.Player p = S.Players.Find(x => x.CustomId == r.CustomId);
-        if (p == null && !r.CreateAccount) throw new Error(C.AccountNotFound, "No account for " + r.CustomId);
-        S.LoggedIn = p ??= S.AddPlayer(NewId(), r.CustomId, null, S.NewPlayerCountry);
-        return new LoginResult { PlayFabId = p.PlayFabId, SessionTicket = NewId() };
-    }, ok, fail, false);
+	/// <summary>
+	/// Each call is answered at once and its callback runs on the next frame. All but the login fail
+	/// (NotAuthenticated) with nobody logged in.
+	/// </summary>
+	public static class PlayFabClientAPI
+	{
+		public static void ForgetAllCredentials() { PlayFabStore.LoggedIn = null; }
 
-    public static void GetTitleData(GetTitleDataRequest r, Action<GetTitleDataResult> ok, Fail fail, object customData = null) =>
-        Run(() => new GetTitleDataResult { Data = S.TitleData.Where(kv => r.Keys?.Contains(kv.Key) ?? true).ToDictionary() }, ok, fail);
+		public static void LoginWithCustomID(LoginWithCustomIDRequest request,
+			Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		{
+			Answer(() =>
+			{
+				PlayFabStore.Player player = PlayFabStore.Players.Find(known => known.CustomId == request.CustomId);
+				if (player == null && !request.CreateAccount)
+					throw new FailedCall(PlayFabErrorCode.AccountNotFound, "No account for " + request.CustomId);
+				if (player == null)
+					player = PlayFabStore.AddPlayer(NewId(), request.CustomId, null, PlayFabStore.NewPlayerCountry);
+				PlayFabStore.LoggedIn = player;
+				return new LoginResult { PlayFabId = player.PlayFabId, SessionTicket = NewId() };
+			}, resultCallback, errorCallback, false);
+		}
 
-    public static void GetPlayerProfile(GetPlayerProfileRequest r, Action<GetPlayerProfileResult> ok, Fail fail, object customData = null) =>
-        Run(() => new GetPlayerProfileResult { PlayerProfile = Profile(Need(r.PlayFabId)) }, ok, fail);
+		public static void GetTitleData(GetTitleDataRequest request,
+			Action<GetTitleDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		{
+			Answer(() =>
+			{
+				var data = PlayFabStore.TitleData.Where(pair => request.Keys == null || request.Keys.Contains(pair.Key));
+				return new GetTitleDataResult { Data = data.ToDictionary(pair => pair.Key, pair => pair.Value) };
+			}, resultCallback, errorCallback);
+		}
 
-    public static void GetUserPublisherData(GetUserDataRequest r, Action<GetUserDataResult> ok, Fail fail, object customData = null) =>
-        Run(() => new GetUserDataResult { Data = Need(r.PlayFabId).PublisherData.ToDictionary(kv => kv.Key, kv => new UserDataRecord { Value = kv.Value }) }, ok, fail);
+		public static void GetPlayerProfile(GetPlayerProfileRequest request,
+			Action<GetPlayerProfileResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		{
+			Answer(() => new GetPlayerProfileResult { PlayerProfile = Profile(FindPlayer(request.PlayFabId)) }, resultCallback, errorCallback);
+		}
 
-    public static void UpdateUserPublisherData(UpdateUserDataRequest r, Action<UpdateUserDataResult> ok, Fail fail, object customData = null) =>
-        Do(() => { foreach (var kv in r.Data ?? new()) S.LoggedIn.PublisherData[kv.Key] = kv.Value; }, ok, fail);
+		public static void GetUserPublisherData(GetUserDataRequest request,
+			Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		{
+			Answer(() =>
+			{
+				var data = FindPlayer(request.PlayFabId).PublisherData;
+				return new GetUserDataResult { Data = data.ToDictionary(pair => pair.Key, pair => new UserDataRecord { Value = pair.Value }) };
+			}, resultCallback, errorCallback);
+		}
 
-    public static void UpdateUserTitleDisplayName(UpdateUserTitleDisplayNameRequest r, Action<UpdateUserTitleDisplayNameResult> ok, Fail fail, object customData = null) =>
-        Run(() => new UpdateUserTitleDisplayNameResult { DisplayName = S.LoggedIn.DisplayName = r.DisplayName }, ok, fail);
+		public static void UpdateUserPublisherData(UpdateUserDataRequest request,
+			Action<UpdateUserDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		{
+			Change(() =>
+			{
+				if (request.Data == null) return;
+				foreach (var pair in request.Data) PlayFabStore.LoggedIn.PublisherData[pair.Key] = pair.Value;
+			}, resultCallback, errorCallback);
+		}
 
-    public static void UpdatePlayerStatistics(UpdatePlayerStatisticsRequest r, Action<UpdatePlayerStatisticsResult> ok, Fail fail, object customData = null) =>
-        Do(() => r.Statistics?.ForEach(s => S.LoggedIn.Statistics[s.StatisticName] = s.Value), ok, fail);
+		public static void UpdateUserTitleDisplayName(UpdateUserTitleDisplayNameRequest request,
+			Action<UpdateUserTitleDisplayNameResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		{
+			Answer(() =>
+			{
+				PlayFabStore.LoggedIn.DisplayName = request.DisplayName;
+				return new UpdateUserTitleDisplayNameResult { DisplayName = request.DisplayName };
+			}, resultCallback, errorCallback);
+		}
 
-    public static void GetLeaderboard(GetLeaderboardRequest r, Action<GetLeaderboardResult> ok, Fail fail, object customData = null) =>
-        Run(() => new GetLeaderboardResult { Leaderboard = Board(r.StatisticName).Take(r.MaxResultsCount ?? int.MaxValue).ToList() }, ok, fail);
+		public static void UpdatePlayerStatistics(UpdatePlayerStatisticsRequest request,
+			Action<UpdatePlayerStatisticsResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		{
+			Change(() =>
+			{
+				if (request.Statistics == null) return;
+				foreach (var update in request.Statistics) PlayFabStore.LoggedIn.Statistics[update.StatisticName] = update.Value;
+			}, resultCallback, errorCallback);
+		}
 
-    public static void GetLeaderboardAroundPlayer(GetLeaderboardAroundPlayerRequest r, Action<GetLeaderboardAroundPlayerResult> ok, Fail fail, object customData = null) =>
-        Run(() => new GetLeaderboardAroundPlayerResult { Leaderboard = Board(r.StatisticName).Where(e => e.PlayFabId == (r.PlayFabId ?? S.LoggedIn.PlayFabId)).ToList() }, ok, fail);
+		public static void GetLeaderboard(GetLeaderboardRequest request,
+			Action<GetLeaderboardResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		{
+			Answer(() =>
+			{
+				var entries = Board(request.StatisticName).Take(request.MaxResultsCount ?? int.MaxValue);
+				return new GetLeaderboardResult { Leaderboard = entries.ToList() };
+			}, resultCallback, errorCallback);
+		}
 
-    public static void WriteTitleEvent(WriteTitleEventRequest r, Action<WriteEventResponse> ok, Fail fail, object customData = null) => Run(() =>
-    {
-        S.Events.Add(new S.TitleEvent { EventId = NewId(), EventName = r.EventName, PlayFabId = S.LoggedIn.PlayFabId });
-        return new WriteEventResponse { EventId = S.Events[^1].EventId };
-    }, ok, fail);
+		public static void GetLeaderboardAroundPlayer(GetLeaderboardAroundPlayerRequest request,
+			Action<GetLeaderboardAroundPlayerResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		{
+			Answer(() =>
+			{
+				string playFabId = request.PlayFabId ?? PlayFabStore.LoggedIn.PlayFabId;
+				var entries = Board(request.StatisticName).Where(entry => entry.PlayFabId == playFabId);
+				return new GetLeaderboardAroundPlayerResult { Leaderboard = entries.ToList() };
+			}, resultCallback, errorCallback);
+		}
 
-    public static void GetContentDownloadUrl(GetContentDownloadUrlRequest r, Action<GetContentDownloadUrlResult> ok, Fail fail, object customData = null) =>
-        Run(() => new GetContentDownloadUrlResult { URL = new Uri(Path.Combine(Path.GetFullPath(S.ContentFolder ?? "."), r.Key ?? "")).AbsoluteUri }, ok, fail);
+		public static void WriteTitleEvent(WriteTitleEventRequest request,
+			Action<WriteEventResponse> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		{
+			Answer(() =>
+			{
+				var titleEvent = new PlayFabStore.TitleEvent
+				{
+					EventId = NewId(),
+					EventName = request.EventName,
+					PlayFabId = PlayFabStore.LoggedIn.PlayFabId,
+				};
+				PlayFabStore.Events.Add(titleEvent);
+				return new WriteEventResponse { EventId = titleEvent.EventId };
+			}, resultCallback, errorCallback);
+		}
 
-    class Error(C code, string text) : Exception(text) { public C Code = code; }
+		public static void GetContentDownloadUrl(GetContentDownloadUrlRequest request,
+			Action<GetContentDownloadUrlResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		{
+			Answer(() =>
+			{
+				string path = Path.Combine(Path.GetFullPath(PlayFabStore.ContentFolder ?? "."), request.Key ?? "");
+				return new GetContentDownloadUrlResult { URL = new Uri(path).AbsoluteUri };
+			}, resultCallback, errorCallback);
+		}
 
-    static void Run<T>(Func<T> answer, Action<T> ok, Fail fail, bool needLogin = true)
-    {
-        T result;
-        try { result = needLogin && S.LoggedIn == null ? throw new Error(C.NotAuthenticated, "Not logged in") : answer(); }
-        catch (Error e) { PlayFabHttp.Reply(() => fail?.Invoke(new PlayFabError { Error = e.Code, ErrorMessage = e.Message })); return; }
-        PlayFabHttp.Reply(() => ok?.Invoke(result));
-    }
+		class FailedCall : Exception
+		{
+			public readonly PlayFabErrorCode Code;
+			public FailedCall(PlayFabErrorCode code, string message) : base(message) { Code = code; }
+		}
 
-    static void Do<T>(Action act, Action<T> ok, Fail fail) where T : new() => Run(() => { act(); return new T(); }, ok, fail);
+		static void Answer<T>(Func<T> answer, Action<T> resultCallback, Action<PlayFabError> errorCallback, bool needsLogin = true)
+		{
+			T result;
+			try
+			{
+				if (needsLogin && PlayFabStore.LoggedIn == null)
+					throw new FailedCall(PlayFabErrorCode.NotAuthenticated, "Not logged in");
+				result = answer();
+			}
+			catch (FailedCall failure)
+			{
+				var error = new PlayFabError { Error = failure.Code, ErrorMessage = failure.Message };
+				NextFrameReplies.Add(() => errorCallback?.Invoke(error));
+				return;
+			}
+			NextFrameReplies.Add(() => resultCallback?.Invoke(result));
+		}
 
-    static string NewId() => Guid.NewGuid().ToString("N")[..16].ToUpperInvariant();
+		static void Change<T>(Action change, Action<T> resultCallback, Action<PlayFabError> errorCallback) where T : new()
+		{
+			Answer(() =>
+			{
+				change();
+				return new T();
+			}, resultCallback, errorCallback);
+		}
 
-    static S.Player Need(string id) => S.Players.Find(p => p.PlayFabId == (id ?? S.LoggedIn.PlayFabId)) ?? throw new Error(C.AccountNotFound, "No player " + id);
+		static string NewId() { return Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant(); }
 
-    // Highest first, ties in store order. Around-player keeps its own row only.
-    static IEnumerable<PlayerLeaderboardEntry> Board(string stat) => S.Players.Where(p => stat != null && p.Statistics.ContainsKey(stat))
-        .OrderByDescending(p => p.Statistics[stat]).Select((p, i) => new PlayerLeaderboardEntry
-            { PlayFabId = p.PlayFabId, DisplayName = p.DisplayName, StatValue = p.Statistics[stat], Position = i, Profile = Profile(p) });
+		static PlayFabStore.Player FindPlayer(string playFabId)
+		{
+			string wanted = playFabId ?? PlayFabStore.LoggedIn.PlayFabId;
+			PlayFabStore.Player player = PlayFabStore.Players.Find(known => known.PlayFabId == wanted);
+			if (player == null) throw new FailedCall(PlayFabErrorCode.AccountNotFound, "No player " + playFabId);
+			return player;
+		}
 
-    static PlayerProfileModel Profile(S.Player p) => new()
-    {
-        PlayerId = p.PlayFabId, DisplayName = p.DisplayName, AvatarUrl = p.AvatarUrl, Created = p.Created,
-        Locations = string.IsNullOrEmpty(p.CountryCode) ? [] : [new LocationModel { CountryCode = p.CountryCode }]
-    };
-}
+		// Highest first, ties in store order. Around-player keeps its own row only.
+		static IEnumerable<PlayerLeaderboardEntry> Board(string statisticName)
+		{
+			var ranked = PlayFabStore.Players.Where(player => statisticName != null && player.Statistics.ContainsKey(statisticName))
+				.OrderByDescending(player => player.Statistics[statisticName]);
+			return ranked.Select((player, position) => new PlayerLeaderboardEntry
+			{
+				PlayFabId = player.PlayFabId,
+				DisplayName = player.DisplayName,
+				StatValue = player.Statistics[statisticName],
+				Position = position,
+				Profile = Profile(player),
+			});
+		}
 
-/// <summary>Delivers the answers on the next frame, as the service's replies arrive.</summary>
-public class PlayFabHttp : UnityEngine.MonoBehaviour
-{
-    internal static readonly Queue<Action> Replies = new();
-    static PlayFabHttp runner;
+		static PlayerProfileModel Profile(PlayFabStore.Player player)
+		{
+			var locations = new List<LocationModel>();
+			if (!string.IsNullOrEmpty(player.CountryCode)) locations.Add(new LocationModel { CountryCode = player.CountryCode });
+			return new PlayerProfileModel
+			{
+				PlayerId = player.PlayFabId,
+				DisplayName = player.DisplayName,
+				AvatarUrl = player.AvatarUrl,
+				Created = player.Created,
+				Locations = locations,
+			};
+		}
+	}
 
-    internal static void Reply(Action callback)
-    {
-        if (!runner) runner = new UnityEngine.GameObject("PlayFabHttp").AddComponent<PlayFabHttp>();
-        Replies.Enqueue(callback);
-    }
+	/// <summary>Delivers the answers on the next frame, as the service's replies arrive.</summary>
+	class NextFrameReplies : UnityEngine.MonoBehaviour
+	{
+		internal static readonly Queue<Action> pending = new Queue<Action>();
+		static NextFrameReplies runner;
 
-    void Update()
-    {
-        for (int n = Replies.Count; n > 0; n--) Replies.Dequeue()();
-    }
+		internal static void Add(Action callback)
+		{
+			if (!runner) runner = new UnityEngine.GameObject("NextFrameReplies").AddComponent<NextFrameReplies>();
+			pending.Enqueue(callback);
+		}
+
+		void Update()
+		{
+			for (int count = pending.Count; count > 0; count--) pending.Dequeue()();
+		}
+	}
 }
