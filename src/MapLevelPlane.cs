@@ -227,8 +227,8 @@ public class MapLevelPlane : MonoBehaviour
 		int mapNowLevel = ArchiveData.GetInstance().GetMapLevel(mapName);
 
 		int specialLevel = -1;
-		// The loop runs i from 1 to Count, so this bound covers every toggle exactly once.
-		int maxCanTryLevel = _mapLevelList.Count + 1;
+		// The last level that has a toggle. The loop runs i from 1 to it, covering every toggle once.
+		int maxCanTryLevel = _mapLevelList.Count;
 		if (LoadingOnces.Instance.isToNextLevel)
 		{
 			specialLevel = LoadingOnces.Instance.currentLevel + 1;
@@ -258,7 +258,7 @@ public class MapLevelPlane : MonoBehaviour
 		}
 
 		// The replay level, if set, takes the selection. Otherwise the saved progress level does.
-		for (int i = 1; i < maxCanTryLevel; i++)
+		for (int i = 1; i <= maxCanTryLevel; i++)
 		{
 			if (i == mapNowLevel && specialLevel == -1)
 			{

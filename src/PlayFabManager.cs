@@ -2,6 +2,7 @@ using PlayFab;
 using PlayFab.ClientModels;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using PlayFab.Json;
@@ -236,12 +237,12 @@ public class PlayFabManager : MonoBehaviour
             {
                 // The parsed values are not kept. Only a non-numeric value has any effect, because
                 // float.Parse throws on it.
-                float testTmp = float.Parse(i.Value);
+                float testTmp = float.Parse(i.Value, CultureInfo.InvariantCulture);
             }
 
             if (i.Key == "UnityAdsPercentage_RewardVideo")
             {
-                float testTmp = float.Parse(i.Value);
+                float testTmp = float.Parse(i.Value, CultureInfo.InvariantCulture);
             }
 
             if (i.Key == "UnityAdsFirstCountryCode")
@@ -878,14 +879,14 @@ public class PlayFabManager : MonoBehaviour
         {
 
             PlayFabPlayerInfo _hpi = null;
-            // The headshot map is checked first. A player on both boards gets the downloaded
-            // sprite only on the headshot entry.
+            // Both maps are checked, so a player on both boards gets the downloaded sprite on each
+            // entry.
             if (_globalHeadShotLeaderBoardInfos.ContainsKey(playFabId))
             {
                 _hpi = _globalHeadShotLeaderBoardInfos[playFabId];
                 _hpi.playerHeadSprite = GameUtility.TextureToSprite(www.texture);
             }
-            else if (_globalKillLeaderBoardInfos.ContainsKey(playFabId))
+            if (_globalKillLeaderBoardInfos.ContainsKey(playFabId))
             {
                 _hpi = _globalKillLeaderBoardInfos[playFabId];
                 _hpi.playerHeadSprite = GameUtility.TextureToSprite(www.texture);
@@ -905,6 +906,7 @@ public class PlayFabManager : MonoBehaviour
 
 
         }
+        www.Dispose();
 
     }
 

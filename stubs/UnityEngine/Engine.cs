@@ -141,8 +141,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>A download: file:// addresses are read from disk, others fetched over HTTP.</summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
+		readonly HttpClient client = new HttpClient();
 		readonly Task<byte[]> task;
 		public WWW(string url)
 		{
@@ -150,7 +151,7 @@ namespace UnityEngine
 			{
 				task = url.StartsWith("file://")
 					? Task.FromResult(File.ReadAllBytes("/" + Uri.UnescapeDataString(url.Substring(7)).TrimStart('/')))
-					: new HttpClient().GetByteArrayAsync(url);
+					: client.GetByteArrayAsync(url);
 			}
 			catch (Exception e) { task = Task.FromException<byte[]>(e); }
 		}
@@ -168,6 +169,8 @@ namespace UnityEngine
 				return t;
 			}
 		}
+
+		public void Dispose() { client.Dispose(); }
 	}
 
 	public class AsyncOperation : YieldInstruction
