@@ -144,8 +144,6 @@ public class MapChoosePlane : UIBaseWindow, EventListener
 			}
 		}
 
-		UIType curT = UIMainController.GetInstance().GetCurrentUIType();
-
 		// Settings and profile cover the bottom bar. It only comes back on UIParent when the level
 		// chooser is closed, because the chooser hides the bar itself.
 		if (UIMainController.GetInstance().GetCurrentUIType() == UIType.Setting || UIMainController.GetInstance().GetCurrentUIType() == UIType.SelfProfile)

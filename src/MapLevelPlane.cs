@@ -144,8 +144,7 @@ public class MapLevelPlane : MonoBehaviour
 			_isChangedWidth = true;
 			//change middle level width
 			float aboutHandle = Math.Abs (middleLevelToRightPixelUnit) / 2;
-			float changeWidth = screenWidth - _mapContent.GetComponent<RectTransform>().rect.width - aboutHandle - Math.Abs (middleLevelToRightPixelUnit);
-			_mapContent.GetComponent<RectTransform>().anchoredPosition = new Vector2(middleLevelToRightPixelUnit - aboutHandle, 0);
+			_mapContent.anchoredPosition = new Vector2(middleLevelToRightPixelUnit - aboutHandle, 0);
 		}
 	}
 
@@ -296,8 +295,7 @@ public class MapLevelPlane : MonoBehaviour
 			return;
 		}
 
-		int index = infoList.Count;
-		index = GetShowIndex (infoList);
+		int index = GetShowIndex (infoList);
 		// Falls back to the first entry when no index was picked, for example when every weight is
 		// 0.
 		index = index >= 0 && index < infoList.Count ? index : 0;

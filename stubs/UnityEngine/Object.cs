@@ -179,7 +179,6 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		public Rect rect;
 		public Vector2 anchoredPosition;
 		public Vector3 anchoredPosition3D;
 	}
