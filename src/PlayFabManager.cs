@@ -237,12 +237,12 @@ public class PlayFabManager : MonoBehaviour
             {
                 // The parsed values are not kept. Only a non-numeric value has any effect, because
                 // float.Parse throws on it.
-                float testTmp = float.Parse(i.Value, CultureInfo.InvariantCulture);
+                float.Parse(i.Value, CultureInfo.InvariantCulture);
             }
 
             if (i.Key == "UnityAdsPercentage_RewardVideo")
             {
-                float testTmp = float.Parse(i.Value, CultureInfo.InvariantCulture);
+                float.Parse(i.Value, CultureInfo.InvariantCulture);
             }
 
             if (i.Key == "UnityAdsFirstCountryCode")
@@ -348,12 +348,12 @@ public class PlayFabManager : MonoBehaviour
 
                 // The integer overload of Random.Range excludes its upper bound, so this gives
                 // Player1000 to Player9999.
-                string disName = "Player" + string.Format("{0}", UnityEngine.Random.Range(1000, 10000).ToString());
+                string disName = "Player" + UnityEngine.Random.Range(1000, 10000);
                 UpdateDisplayName(disName, true);
 
                 // Called with true so the avatar index is also written to publisher data for a
                 // player who had no valid name.
-                int index = GetHeadIconIndex(true);
+                GetHeadIconIndex(true);
 
             }
         }
